@@ -9,13 +9,16 @@ namespace byond2exe
 {
     static class ServerManager
     {
+        public static string GameURL { get; set; } = "http://www.byond.com/games/Caltetro/game";
+        public static string HubURL { get; set; } = "https://webhub.example";
+
         public static List<ServerModel> GrabServers()
         {
             List<ServerModel> ret1 = new List<ServerModel>();
 
             Console.WriteLine("Servers\n======================");
             HtmlWeb web = new HtmlWeb();
-            var doc = web.Load("http://www.byond.com/games/Caltetro/game");
+            var doc = web.Load(GameURL);
             char[] charSeparators = new char[] { '[', ']' };
             var node = doc.DocumentNode.SelectNodes("//div[@class='live_game_status']").ToList().ToArray();
             var link = doc.DocumentNode.SelectNodes("//a[@class='join_link']").ToList().ToArray();
@@ -45,7 +48,7 @@ namespace byond2exe
         public static void GrabServersFromSelenium()
         {
             IWebDriver driver = new ChromeDriver();
-            driver.Navigate().GoToUrl("https://webhub.example");
+            driver.Navigate().GoToUrl(HubURL);
         }
     }
 

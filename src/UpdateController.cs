@@ -24,14 +24,14 @@ namespace byond2exe
             XmlTextReader reader = new XmlTextReader(url);
             XmlDocument xmlDoc = new XmlDocument(); //* create an xml document object.
            
-            xmlDoc.Load(UpdateURL);
+            xmlDoc.Load(url);
 
 
             string xmlcontents;
             XmlDocument doc;
             using (WebClient wc = new WebClient())
             {
-                xmlcontents = wc.DownloadString(UpdateURL);
+                xmlcontents = wc.DownloadString(url);
             }
 
             doc = new XmlDocument();
