@@ -19,6 +19,7 @@ namespace byond2exe
             Console.WriteLine("Servers\n======================");
             HtmlWeb web = new HtmlWeb();
             var doc = web.Load(GameURL);
+            doc.OptionEmptyCollection = true;
             char[] charSeparators = new char[] { '[', ']' };
             var node = doc.DocumentNode.SelectNodes("//div[@class='live_game_status']").ToList().ToArray();
             var link = doc.DocumentNode.SelectNodes("//a[@class='join_link']").ToList().ToArray();

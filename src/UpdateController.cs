@@ -56,6 +56,7 @@ namespace byond2exe
                 contents = wc.DownloadString(url);
             }
             var html = new HtmlAgilityPack.HtmlDocument();
+            html.OptionEmptyCollection = true;
             html.LoadHtml(contents);
 
             var link = html.DocumentNode.SelectNodes("//a").ToArray();

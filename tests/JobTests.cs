@@ -24,6 +24,11 @@ namespace byond2exe.Tests
                 Assert.Equal(new[] { "join/a", "join/b", "join/c" }, servers.Select(s => s.ServerLink));
                 Assert.All(servers, s => Assert.Equal("PVP", s.ServerType));
             }
+            using (var page = new PageServer("<p>No live games</p>"))
+            {
+                ServerManager.GameURL = page.URL;
+                Assert.Empty(ServerManager.GrabServers());
+            }
         }
 
         [Fact]
@@ -41,6 +46,7 @@ namespace byond2exe.Tests
         [Theory]
         [InlineData("<a>513.1500_byondexe.zip</a><a>514.1580_byondexe.zip</a><a>514.1580_byond.zip</a>", "514.1580_byondexe.zip")]
         [InlineData("<a>514.1580_byond.zip</a><a>514.1580_byond_setup.exe</a>", "")]
+        [InlineData("<p>No builds</p>", "")]
         public void CheckForByondUpdateFindsTheLastExecutablePackage(string listing, string expected)
         {
             using (var page = new PageServer(listing))
