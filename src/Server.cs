@@ -14,35 +14,34 @@ namespace byond2exe
 
         public static List<ServerModel> GrabServers()
         {
-            List<ServerModel> ret1 = new List<ServerModel>();
+            List<ServerModel> servers = new List<ServerModel>();
 
             Console.WriteLine("Servers\n======================");
             HtmlWeb web = new HtmlWeb();
             var doc = web.Load(GameURL);
             doc.OptionEmptyCollection = true;
             char[] charSeparators = new char[] { '[', ']' };
-            var node = doc.DocumentNode.SelectNodes("//div[@class='live_game_status']").ToList().ToArray();
-            var link = doc.DocumentNode.SelectNodes("//a[@class='join_link']").ToList().ToArray();
+            var node = doc.DocumentNode.SelectNodes("//div[@class='live_game_status']").ToArray();
+            var link = doc.DocumentNode.SelectNodes("//a[@class='join_link']").ToArray();
 
             for (int i = 0; i <= node.Length-1; i++)
             {
-                string test = node[i].InnerText;
-                string test2 = test.Replace("Logged in: ", "©");
-                test2 = test2.Replace(" players", "©");
-                test2 = test2.Replace(" player", "©");
-                var temp = test2.Split('©');
+                string status = node[i].InnerText;
+                string marked = status.Replace("Logged in: ", "©");
+                marked = marked.Replace(" players", "©");
+                marked = marked.Replace(" player", "©");
+                var parts = marked.Split('©');
 
-                if (temp[1] == "" || temp[1].Contains("."))
+                if (parts[1] == "" || parts[1].Contains("."))
                 {
-                    temp[1] = "0";
+                    parts[1] = "0";
                 }
-                var name = test.Split(charSeparators);
-                var name1 = name[1];
+                var name = status.Split(charSeparators);
 
 
-                ret1.Add(new ServerModel() { ServerLink = link[i].GetAttributeValue("href", "hi"), ServerName = name1, ServerPlayers = temp[1], ServerType = "PVP" });
+                servers.Add(new ServerModel() { ServerLink = link[i].GetAttributeValue("href", "hi"), ServerName = name[1], ServerPlayers = parts[1], ServerType = "PVP" });
             }
-            return ret1;
+            return servers;
 
         }
 
