@@ -55,21 +55,21 @@ namespace byond2exe
             {
                 contents = wc.DownloadString(url);
             }
-            var html = new HtmlAgilityPack.HtmlDocument();
+            var html = new HtmlDocument();
             html.OptionEmptyCollection = true;
             html.LoadHtml(contents);
 
             var link = html.DocumentNode.SelectNodes("//a").ToArray();
-            string url2 = "";
+            string package = "";
             for (int i = link.Length - 1; i >= 0; i--)
             {
                 if (link[i].InnerText.Contains("byondexe"))
                 {
-                    url2 = link[i].InnerText;
+                    package = link[i].InnerText;
                     break;
                 }
             }
-            return url2;
+            return package;
         }
 
     }
